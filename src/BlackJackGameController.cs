@@ -190,12 +190,13 @@ public class BlackJackGameController : MonoBehaviour
         hitButton.interactable = true;
         standButton.interactable = true;
         doubleButton.interactable = true;
-        InitialDeal();
-        // Bets are deducted after the deal; the dealer position's Bet is included in the sum.
+        // Bets are deducted before the deal, so a dealt 21 that settles the round at once is settled
+        // on the balance after the bet; the dealer position's Bet is included in the sum.
         foreach (PositionController position in positions) {
             money = money - position.Bet;
         }
         moneyText.text = money.ToString();
+        InitialDeal();
 
     }
 

@@ -94,6 +94,15 @@ public class TableTests
     }
 
     [Fact]
+    public void ADealtBlackjackAgainstTheDealers21IsAPush()
+    {
+        Table table = Deal("QH", "10S", "AD", "AC");
+        Assert.Equal("Dealer: 10S AC (21)\nPlayer: QH AD (21)\nMoney: 950\nMessage: Push!!!\nButtons: Menu, Next", table.Show());
+        Click(table, "Next");
+        Assert.Contains("Money: 1000\n", table.Show());
+    }
+
+    [Fact]
     public void DoubleDrawsOneCardAndStands()
     {
         Table table = Deal("5H", "10S", "6D", "7C", "4C");
