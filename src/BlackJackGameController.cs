@@ -337,9 +337,9 @@ public class BlackJackGameController : MonoBehaviour
     private void MakeBet(int bet)
     {
         positions = tableObj.GetComponentsInChildren<PositionController>();
-            // The check is made before adding, so the stake can pass 100 by up to one bet; e.g. 90
-            // plus a 50 button makes 140.
-            if (positions[1].Bet < 100)
+            // A press that would take the stake past 100 leaves it as it was; e.g. 85 plus a 50
+            // button stays 85.
+            if (positions[1].Bet + bet <= 100)
             {
                 positions[1].Bet += bet;
             }

@@ -52,12 +52,17 @@ public class TableTests
     }
 
     [Fact]
-    public void ABetIsAddedToThePlayersStake()
+    public void BetsAddUpToTheTablesMaximumOf100()
     {
         Table table = NewGame();
+        PositionController player = GameObject.Find("Player").transform.GetChild(0).GetComponent<PositionController>();
         Click(table, "50");
-        Assert.Equal(50, GameObject.Find("Player").transform.GetChild(0).GetComponent<PositionController>().Bet);
+        Assert.Equal(50, player.Bet);
         Assert.EndsWith("Buttons: Menu, 10, 25, 50, 100, Deal", table.Show());
+        Click(table, "25", "10", "50");
+        Assert.Equal(85, player.Bet);
+        Click(table, "10");
+        Assert.Equal(95, player.Bet);
     }
 
     [Fact]
