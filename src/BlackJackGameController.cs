@@ -237,18 +237,21 @@ public class BlackJackGameController : MonoBehaviour
     public void Split()
     {
         GameObject position = positions[currentPos].gameObject;
-        // The clone copies the whole position, including its Bet, so the split hand carries the
-        // same stake that is then taken from money.
+        // The clone copies the whole position but not its private bet, so the split hand is given
+        // the same stake, which is then taken from money.
         GameObject clone = Instantiate(position, position.transform.parent);
+        clone.GetComponent<PositionController>().Bet = positions[currentPos].Bet;
         clone.transform.position = position.transform.position + new Vector3(-2f, 0f, 0f);
         // Each hand keeps one card of the pair: the original keeps its second card, the clone its
-        // first.
+        // first. Destroy takes effect at the end of the frame, so the other card is hidden at once
+        // to leave it out of the scores counted below.
+        position.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
+        clone.transform.GetChild(0).GetChild(1).gameObject.SetActive(false);
         Destroy(position.transform.GetChild(0).GetChild(0).gameObject);
         Destroy(clone.transform.GetChild(0).GetChild(1).gameObject);
         positions = tableObj.GetComponentsInChildren<PositionController>();
         position.transform.GetChild(0).GetChild(1).transform.localPosition = new Vector3(0f, 0f, 0f);
         clone.transform.GetChild(0).GetChild(0).transform.localPosition = new Vector3(0f, 0f, 0f);               
-        position.transform.GetChild(0).GetChild(0).GetComponent<CardController>().SetOrder(0);
         clone.transform.GetChild(0).GetChild(0).GetComponent<CardController>().SetOrder(0);
         // The cloned card is flipped after SetOrder so its rank and suit sprites are drawn above
         // the card face.
@@ -256,6 +259,8 @@ public class BlackJackGameController : MonoBehaviour
         position.GetComponent<PositionController>().CountScore();
         Debug.Log(position.GetComponent<PositionController>().Score);
         position.GetComponent<PositionController>().DisplayScore();
+        clone.GetComponent<PositionController>().CountScore();
+        clone.GetComponent<PositionController>().DisplayScore();
         money -= clone.GetComponent<PositionController>().Bet;
         splitButton.interactable = false;
 

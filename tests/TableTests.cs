@@ -116,6 +116,18 @@ public class TableTests
     }
 
     [Fact]
+    public void SplitPlaysEachCardOfThePairAsAHandWithItsOwnStake()
+    {
+        Table table = Deal("9H", "10S", "9D", "7C");
+        Click(table, "Split");
+        Assert.Equal("Dealer: 10S ## (10)\nPlayer: 9D (9) | 9H (9)\nMoney: 950\nButtons: Menu, Hit, Stand, Double", table.Show());
+        Click(table, "Stand", "Stand");
+        Assert.Contains("Message: Dealer Wins!\n", table.Show());
+        Click(table, "Next");
+        Assert.Contains("Money: 900\n", table.Show());
+    }
+
+    [Fact]
     public void NextStartsANewRoundFromTheSameDeck()
     {
         Table table = Deal("10H", "10S", "7D", "8C");
