@@ -292,6 +292,7 @@ public class BlackJackGameController : MonoBehaviour
         hitButton.interactable = false;
         standButton.interactable = false;
         doubleButton.interactable = false;
+        splitButton.interactable = false;
         // The dealer's second card is the face-down one from InitialDeal; it is turned before the
         // score is counted so it is included.
         positions[0].transform.GetChild(0).GetChild(1).GetComponent<CardController>().FlipCard();

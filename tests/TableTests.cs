@@ -70,6 +70,9 @@ public class TableTests
     {
         Table table = Deal("9H", "10S", "9D", "7C");
         Assert.Equal("Dealer: 10S ## (10)\nPlayer: 9H 9D (18)\nMoney: 950\nButtons: Menu, Hit, Stand, Double, Split", table.Show());
+        // once the round is settled the pair can't be split
+        Click(table, "Stand");
+        Assert.EndsWith("Message: You Win!\nButtons: Menu, Next", table.Show());
     }
 
     [Fact]
