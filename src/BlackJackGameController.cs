@@ -86,7 +86,13 @@ public class BlackJackGameController : MonoBehaviour
         GameObject pos1 = positions[pos].transform.GetChild(0).gameObject;
         // Cards are taken from the last child of the deck downward, so cardStack must point at the
         // top child before the first deal; after Round resets it, dealt cards have been
-        // re-parented and childCount already excludes them.
+        // re-parented and childCount already excludes them. An emptied deck is refilled and
+        // shuffled as at game setup.
+        if (cardStack < 0) {
+            deckController.CreateDeck(10);
+            deckController.ShuffleDeck();
+            cardStack = deckObj.transform.childCount - 1;
+        }
         CardController card = deckObj.transform.GetChild(cardStack--).gameObject.GetComponent<CardController>();
         card.transform.parent = pos1.transform;
         card.transform.position = pos1.transform.position;
@@ -165,8 +171,8 @@ public class BlackJackGameController : MonoBehaviour
         Instantiate(positionObj, player.transform);
         Instantiate(positionObj, dealer.transform);
         positions = tableObj.GetComponentsInChildren<PositionController>();
-        // The deck is never rebuilt between rounds, so this value shrinks each round as dealt
-        // cards leave the deck.
+        // The deck is rebuilt only once DealCard empties it, so this value shrinks each round as
+        // dealt cards leave the deck.
         cardStack = deckObj.transform.childCount - 1;
         currentPos = 1;
         // initMoney is taken before the bet is deducted, so MessageBox compares the final balance

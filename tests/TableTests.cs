@@ -133,12 +133,19 @@ public class TableTests
     [Fact]
     public void NextStartsANewRoundFromTheSameDeck()
     {
-        Table table = Deal("10H", "10S", "7D", "8C");
-        Click(table, "Stand", "Next");
-        Assert.Equal("Dealer:\nPlayer:\nMoney: 950\nButtons: Menu, 10, 25, 50, 100", table.Show());
+        Table table = Deal("10H", "10S", "7D", "8C", "2H", "9S");
+        Click(table, "Stand");
         Assert.Equal(516, table.deck.transform.childCount);
+        // a deck that runs out during the deal is refilled with ten shuffled decks
+        while (table.deck.transform.childCount > 2) {
+            table.deck.transform.GetChild(0).parent = null;
+        }
+        Click(table, "Next");
+        Assert.Equal("Dealer:\nPlayer:\nMoney: 950\nButtons: Menu, 10, 25, 50, 100", table.Show());
         Click(table, "50", "Deal");
         Assert.Contains("Money: 900\n", table.Show());
+        Assert.StartsWith("Dealer: 9S ## (9)\nPlayer: 2H ", table.Show());
+        Assert.Equal(518, table.deck.transform.childCount);
     }
 
     [Fact]
