@@ -30,7 +30,7 @@ public class PositionController : MonoBehaviour
     public int CountScore()
     {
         // Aces count 11 first; when a card would push the total over 21 and an ace counted as 11
-        // is held, 10 is taken off once per such ace.
+        // is held, 10 is taken off per such ace until the card fits, once for each ace at most.
         score = 0;
         int acecounter = 0;
         cards = gameObject.GetComponentsInChildren<CardController>();
@@ -39,7 +39,7 @@ public class PositionController : MonoBehaviour
             int points = card.cardValue;
             if(card.cardRank == "A") { acecounter += 1; }
             // With A, 9, 5 the score goes 11, 20, then 25 reduced to 15.
-            if(acecounter > 0 && points + score > 21) { score += -10; acecounter -= 1; }
+            while(acecounter > 0 && points + score > 21) { score += -10; acecounter -= 1; }
             score += points;
         }
         return score;

@@ -164,6 +164,12 @@ public class TableTests
         Assert.Contains("Player: AH 9D 5C (15)\n", table.Show());
         Click(table, "Hit");
         Assert.Contains("Player: AH 9D 5C KC (25)\n", table.Show());
+        // an ace drawn to a soft 21 takes both aces down to 1
+        table = Deal("AH", "10S", "5D", "7C", "5C", "AC");
+        Click(table, "Hit");
+        Transform hand = GameObject.Find("Player").transform.GetChild(0);
+        table.deck.transform.GetChild(table.deck.transform.childCount - 1).parent = hand.GetChild(0);
+        Assert.Equal(12, hand.GetComponent<PositionController>().CountScore());
     }
 
     [Fact]
