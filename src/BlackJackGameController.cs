@@ -232,9 +232,11 @@ public class BlackJackGameController : MonoBehaviour
         }
     }
 
-    //Deal one card. Make Stand.
+    //Double the bet, taking the extra stake from money. Deal one card. Make Stand.
     public void Double()
     {
+        money -= positions[currentPos].Bet;
+        positions[currentPos].Bet *= 2;
         DealCard(currentPos);
         Stand();
     }

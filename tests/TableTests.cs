@@ -113,9 +113,12 @@ public class TableTests
     [Fact]
     public void DoubleDrawsOneCardAndStands()
     {
-        Table table = Deal("5H", "10S", "6D", "7C", "4C");
+        Table table = Deal("5H", "10S", "6D", "7C", "9C");
         Click(table, "Double");
-        Assert.Equal("Dealer: 10S 7C (17)\nPlayer: 5H 6D 4C (15)\nMoney: 950\nMessage: Dealer Wins!\nButtons: Menu, Next", table.Show());
+        Assert.Equal("Dealer: 10S 7C (17)\nPlayer: 5H 6D 9C (20)\nMoney: 950\nMessage: You Win!\nButtons: Menu, Next", table.Show());
+        // the stake is doubled and so is what the win pays
+        Click(table, "Next");
+        Assert.Contains("Money: 1100\n", table.Show());
     }
 
     [Fact]
