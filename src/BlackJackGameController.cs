@@ -346,14 +346,14 @@ public class BlackJackGameController : MonoBehaviour
         // The pressed button's GameObject name is parsed as the bet amount, so bet buttons must be
         // named with plain integers or int.Parse throws.
         MakeBet(int.Parse(EventSystem.current.currentSelectedGameObject.name));
-        dealButton.interactable = true;
+        dealButton.interactable = positions[1].Bet > 0;
     }
     private void MakeBet(int bet)
     {
         positions = tableObj.GetComponentsInChildren<PositionController>();
-            // A press that would take the stake past 100 leaves it as it was; e.g. 85 plus a 50
-            // button stays 85.
-            if (positions[1].Bet + bet <= 100)
+            // A press that would take the stake past 100 or past the player's money leaves it as
+            // it was; e.g. 85 plus a 50 button stays 85.
+            if (positions[1].Bet + bet <= 100 && positions[1].Bet + bet <= money)
             {
                 positions[1].Bet += bet;
             }
