@@ -83,7 +83,7 @@ public class BlackJackGameController : MonoBehaviour
     //Deal the next card from the deck to the given position, face up unless told otherwise
     private void DealCard(int pos, bool flipCard = true)
     {
-        GameObject pos1 = positions[pos].transform.GetChild(0).gameObject;
+        GameObject cardSlot = positions[pos].transform.GetChild(0).gameObject;
         // Cards are taken from the last child of the deck downward, so cardStack must point at the
         // top child before the first deal; after Round resets it, dealt cards have been
         // re-parented and childCount already excludes them. An emptied deck is refilled and
@@ -94,26 +94,26 @@ public class BlackJackGameController : MonoBehaviour
             cardStack = deckObj.transform.childCount - 1;
         }
         CardController card = deckObj.transform.GetChild(cardStack--).gameObject.GetComponent<CardController>();
-        card.transform.parent = pos1.transform;
-        card.transform.position = pos1.transform.position;
+        card.transform.parent = cardSlot.transform;
+        card.transform.position = cardSlot.transform.position;
         card.SetOrder(0);
 
         // A position's first card sits at the slot origin; each later card is offset from the
         // previous one and drawn two sorting slots above it, as SetOrder doubles the order.
-        if (pos1.transform.childCount > 1)
+        if (cardSlot.transform.childCount > 1)
         {
             // Index 0 is the dealer, whose cards fan out only sideways; player cards also step up
             // by 0.6 per card.
             if (pos > 0) {
-                card.transform.position = pos1.transform.GetChild(pos1.transform.childCount - 2).position + new Vector3(0.6f, 0.6f);
+                card.transform.position = cardSlot.transform.GetChild(cardSlot.transform.childCount - 2).position + new Vector3(0.6f, 0.6f);
             } 
             else {
-                card.transform.position = pos1.transform.GetChild(pos1.transform.childCount - 2).position + new Vector3(0.6f, 0.0f);
+                card.transform.position = cardSlot.transform.GetChild(cardSlot.transform.childCount - 2).position + new Vector3(0.6f, 0.0f);
             }
-            card.SetOrder(pos1.transform.GetChild(pos1.transform.childCount - 2).GetComponent<CardController>().CardOrder + 1);
+            card.SetOrder(cardSlot.transform.GetChild(cardSlot.transform.childCount - 2).GetComponent<CardController>().CardOrder + 1);
         }
         else { 
-            card.transform.position = pos1.transform.position; 
+            card.transform.position = cardSlot.transform.position; 
         }
 
         // The dealer's hole card is dealt with flipCard false, so it stays face down until
