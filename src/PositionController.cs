@@ -39,7 +39,7 @@ public class PositionController : MonoBehaviour
             int points = card.cardValue;
             if(card.cardRank == "A") { acecounter += 1; }
             // With A, 9, 5 the score goes 11, 20, then 25 reduced to 15.
-            while(acecounter > 0 && points + score > 21) { score += -10; acecounter -= 1; }
+            while(acecounter > 0 && points + score > 21) { score -= 10; acecounter -= 1; }
             score += points;
         }
         return score;
